@@ -1,0 +1,71 @@
+using Common;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+
+namespace Example
+{
+    /// <summary>
+    /// 表格数据，按列定义生成DataTable
+    /// </summary>
+    public class TableExtension : DataTableMarkupExtension
+    {
+        public JSONTableNew Table { get; set; }
+
+        public override DataTable ProvideValue()
+        {
+            DataTable dataTable = new DataTable();
+            foreach (ColumnMetaNew column in Table.Columns)
+            {
+                dataTable.Columns.Add(column.Name, typeof(object));
+            }
+            foreach (object[] row in Table.Rows)
+            {
+                dataTable.Rows.Add(row);
+            }
+            return dataTable;
+        }
+    }
+
+    /// <summary>
+    /// 字段定义列表
+    /// </summary>
+    public class ColumnsExtension : CollectionMarkupExtension<ColumnMetaNew>
+    {
+        public JSONTableNew Table { get; set; }
+
+        public override IList<ColumnMetaNew> ProvideValue()
+        {
+            return Table.Columns;
+        }
+    }
+
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            foreach (string file in args)
+            {
+                Result<JSONTableNew> result = JsonConvert.DeserializeObject<Result<JSONTableNew>>(File.ReadAllText(file));
+                Console.WriteLine(file + ":");
+                if (!"success".Equals(result.Status))
+                {
+                    Console.WriteLine(result.Message);
+                    continue;
+                }
+
+                // 如同XAML一样调用ProvideValue(serviceProvider)
+                IList<ColumnMetaNew> columns = (IList<ColumnMetaNew>)new ColumnsExtension { Table = result.Data }.ProvideValue(null);
+                DataTable dataTable = (DataTable)new TableExtension { Table = result.Data }.ProvideValue(null);
+                Console.WriteLine(string.Join("\t", columns.Select(c => c.Name)));
+                foreach (DataRow row in dataTable.Rows)
+                {
+                    Console.WriteLine(string.Join("\t", row.ItemArray));
+                }
+            }
+        }
+    }
+}
