@@ -13,6 +13,9 @@ namespace Example
     /// </summary>
     public class TableExtension : DataTableMarkupExtension
     {
+        /// <summary>
+        /// 服务返回的表
+        /// </summary>
         public JSONTableNew Table { get; set; }
 
         public override DataTable ProvideValue()
@@ -35,6 +38,9 @@ namespace Example
     /// </summary>
     public class ColumnsExtension : CollectionMarkupExtension<ColumnMetaNew>
     {
+        /// <summary>
+        /// 服务返回的表
+        /// </summary>
         public JSONTableNew Table { get; set; }
 
         public override IList<ColumnMetaNew> ProvideValue()
@@ -43,8 +49,15 @@ namespace Example
         }
     }
 
+    /// <summary>
+    /// 示例程序：读取服务返回的表并打印
+    /// </summary>
     public class Program
     {
+        /// <summary>
+        /// 入口
+        /// </summary>
+        /// <param name="args">服务返回的JSON文件</param>
         public static void Main(string[] args)
         {
             foreach (string file in args)
