@@ -99,19 +99,19 @@ namespace Common
             req.KeepAlive = true;
             req.Timeout = timeout;
 
-            if (!string.IsNullOrEmpty(json))
-            {
-                byte[] bytes = Encoding.UTF8.GetBytes(json);
-                req.ContentLength = bytes.Length;
-                using (Stream reqStream = req.GetRequestStream())
-                {
-                    reqStream.Write(bytes, 0, bytes.Length);
-                    reqStream.Close();
-                }
-            }
-
             try
             {
+                if (!string.IsNullOrEmpty(json))
+                {
+                    byte[] bytes = Encoding.UTF8.GetBytes(json);
+                    req.ContentLength = bytes.Length;
+                    using (Stream reqStream = req.GetRequestStream())
+                    {
+                        reqStream.Write(bytes, 0, bytes.Length);
+                        reqStream.Close();
+                    }
+                }
+
                 HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
                 Stream stream = resp.GetResponseStream();
                 using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
@@ -171,14 +171,22 @@ namespace Common
             log.AppendLine(" 用户名" + account);
             log.AppendLine("```");
             string ret = string.Empty;
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(baseUrl + "/AuthService/login?account=" + Uri.EscapeDataString(account) + "&password=" + Uri.EscapeDataString(password));
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(baseUrl + "/AuthService/login");
             req.Accept = "application/json";
-            req.ContentType = "application/json";
+            req.ContentType = "application/x-www-form-urlencoded";
             req.Method = "POST";
             req.KeepAlive = true;
             req.Timeout = timeout;
             try
             {
+                // 账号和密码放在请求体中提交，不出现在URL里
+                byte[] bytes = Encoding.UTF8.GetBytes("account=" + Uri.EscapeDataString(account) + "&password=" + Uri.EscapeDataString(password));
+                req.ContentLength = bytes.Length;
+                using (Stream reqStream = req.GetRequestStream())
+                {
+                    reqStream.Write(bytes, 0, bytes.Length);
+                }
+
                 HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
                 Stream stream = resp.GetResponseStream();
                 using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
