@@ -18,6 +18,10 @@ namespace Example
         /// </summary>
         public JSONTableNew Table { get; set; }
 
+        /// <summary>
+        /// 生成DataTable，列名取自字段定义
+        /// </summary>
+        /// <returns>表格数据</returns>
         public override DataTable ProvideValue()
         {
             DataTable dataTable = new DataTable();
@@ -43,6 +47,10 @@ namespace Example
         /// </summary>
         public JSONTableNew Table { get; set; }
 
+        /// <summary>
+        /// 取得字段定义列表
+        /// </summary>
+        /// <returns>字段定义</returns>
         public override IList<ColumnMetaNew> ProvideValue()
         {
             return Table.Columns;
