@@ -50,8 +50,7 @@ namespace Common
                 return null;
             }
 
-            Result<R> ret = JsonConvert.DeserializeObject<Result<R>>(result);
-            return ret;
+            return JsonConvert.DeserializeObject<Result<R>>(result);
         }
 
         /// <summary>
