@@ -209,7 +209,7 @@ namespace Common
                 }
 
                 Result<User> user = JsonConvert.DeserializeObject<Result<User>>(ret);
-                if ("success".Equals(user.Status) == true)
+                if ("success".Equals(user.Status))
                 {
                     return user.Data.Token;
                 }
