@@ -111,7 +111,7 @@ namespace Common
                     }
                 }
 
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                WebResponse resp = req.GetResponse();
                 Stream stream = resp.GetResponseStream();
                 using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
                 {
@@ -186,7 +186,7 @@ namespace Common
                     reqStream.Write(bytes, 0, bytes.Length);
                 }
 
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                WebResponse resp = req.GetResponse();
                 Stream stream = resp.GetResponseStream();
                 using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
                 {
